@@ -73,7 +73,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var found = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
+			var found = Engine.Live(false).Where(type.IsInstanceOfType).ToArray();
 			var typed = (Object[])Array.CreateInstance(type, found.Length);
 			found.CopyTo(typed, 0);
 			return typed;
@@ -304,7 +304,7 @@ namespace UnityEngine
 			if (pendingLevel != null) Load(pendingLevel);
 		}
 
-		static Component[] Live(bool enabledOnly) => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components)
+		internal static Component[] Live(bool enabledOnly) => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components)
 			.Where(c => !enabledOnly || !(c is Behaviour b) || b.enabled).ToArray();
 
 		internal static void Resume(MonoBehaviour owner, IEnumerator routine)
