@@ -177,9 +177,10 @@ public class GameTests
 	}
 
 	[Fact]
-	public void UpdateRotationLogsOnUpdateAndFixedUpdateOnlyWithACameraRig()
+	public void UpdateRotationTurnsOnUpdateAndFixedUpdateOnlyWithACameraRig()
 	{
 		Assert.Equal(2, RotationLogs(true));
+		Assert.Equal(10f, Find("Head").transform.localRotation.y);
 		Assert.Equal(0, RotationLogs(false));
 	}
 

@@ -18,6 +18,7 @@ public class UpdateRotation : MonoBehaviour {
 			Debug.Log("Setting rotation based on view");
 			Quaternion tempRot = transform.localRotation;
 			tempRot.Set(transform.localRotation.x, transform.localRotation.y + 5f, transform.localRotation.z, transform.localRotation.w); 
+			transform.localRotation = tempRot;
 		}
 	}
 	
