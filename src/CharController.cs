@@ -62,7 +62,7 @@ public class CharController : MonoBehaviour {
 		{
 			// Each drunk level adds 0.08 blur: 12 gives 0.96, and 13 gives 1.04, which is clamped
 			// to 1 with extraBlur switched on.
-			float newFactor = (float)DrunkMeter * 0.08f;
+			float newFactor = DrunkMeter * 0.08f;
 			
 			if(newFactor > 1.0f)
 			{

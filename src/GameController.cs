@@ -28,6 +28,6 @@ public class GameController : MonoBehaviour {
 		Destroy (caller);
 		
 		//Instantiate prefab at the position
-        Instantiate (CharacterPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate (CharacterPrefab, Vector3.zero, Quaternion.identity);
     }
 }

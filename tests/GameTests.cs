@@ -26,7 +26,7 @@ public class GameTests
 	{
 		var hips = Find("Hips");
 		hips.GetComponent<DrunkWobble>().wobbleChance = 1;
-		hips.rigidbody.velocity = new Vector3(0, 0, 0);
+		hips.rigidbody.velocity = Vector3.zero;
 		return hips.rigidbody;
 	}
 
@@ -79,7 +79,7 @@ public class GameTests
 		var parts = new[] { Find("LeftFoot"), Find("RightFoot"), Find("LeftLeg"), Find("RightLeg"), Find("Neck") };
 		Play("touch DrunkCarl Ground");
 		Assert.All(parts, part => Assert.True(part.active && part.rigidbody.constraints != RigidbodyConstraints.None));
-		Assert.Equal(new Vector3(0, 0, 0), hips.velocity);
+		Assert.Equal(Vector3.zero, hips.velocity);
 		Play("touch DrunkCarl Car");
 		Assert.Equal(new Vector3(200, 50, 10), hips.velocity);
 		Assert.All(parts, part => Assert.Equal(RigidbodyConstraints.None, part.rigidbody.constraints));
@@ -143,7 +143,7 @@ public class GameTests
 		StartGame();
 		Play("send GameController Restart DrunkCarl");
 		Assert.Null(Find("DrunkCarl"));
-		Assert.Equal(new Vector3(0, 0, 0), Find("DrunkCarl(Clone)").GetComponent<CharController>().transform.position);
+		Assert.Equal(Vector3.zero, Find("DrunkCarl(Clone)").GetComponent<CharController>().transform.position);
 	}
 
 	[Fact]
