@@ -1,4 +1,4 @@
-// One test a job, through the example's commands.
+// Tests of the game's behaviour, run through the example's commands.
 using System;
 using System.IO;
 using UnityEngine;
